@@ -19,7 +19,7 @@ namespace UnityEngine
         [NonSerialized] internal bool destroyed;
         [NonSerialized] private string objName = "";
         [NonSerialized] private static int nextId;
-        [NonSerialized] private readonly int id = ++nextId;
+        [NonSerialized] private int id = ++nextId;
         [NonSerialized] public HideFlags hideFlags;
 
         public virtual string name { get { return objName; } set { objName = value; } }
@@ -96,6 +96,8 @@ namespace UnityEngine
             {
                 Object copy = (Object)original.MemberwiseClone();
                 copy.objName = original.name + "(Clone)";
+                copy.id = ++nextId;
+                copy.destroyed = false;
                 return (T)copy;
             }
             var map = new Dictionary<Object, Object>();
