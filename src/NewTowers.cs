@@ -26,7 +26,7 @@ namespace RogueTowerOP
                 Rpm = 45, Range = 3.5f, Dmg = 18, ShieldDmg = 8, Target = 1 },
             new TowerDef { Id = "kizaru", Name = "Kizaru", Desc = "Tres rayos de luz a la vez, a la velocidad de la luz.",
                 BasePrefab = "CrossbowTower", Model = Characters.Kizaru, Pedestal = Characters.MarbleBase,
-                Rpm = 70, Range = 4f, Dmg = 10, HpDmg = 2, ArmorDmg = 2, ShieldDmg = 2 },
+                Rpm = 70, Range = 5f, Dmg = 10, HpDmg = 2, ArmorDmg = 2, ShieldDmg = 2 },
             new TowerDef { Id = "sanji", Name = "Sanji", Desc = "Patada de fuego rápida que quema.",
                 BasePrefab = "FlameThrower", Model = Characters.Sanji, Pedestal = Characters.GrassBase,
                 Rpm = 110, Range = 2.5f, Dmg = 8, HpDmg = 3, Burn = 0.3f },
