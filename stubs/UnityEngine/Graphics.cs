@@ -453,16 +453,6 @@ namespace UnityEngine
 
         public Bounds bounds { get { return WorldBounds(); } }
         internal virtual Bounds WorldBounds() { return new Bounds(transform.position, Vector3.zero); }
-
-        // A local box's eight corners taken to world space.
-        internal Bounds ToWorld(Bounds l)
-        {
-            Bounds b = new Bounds(transform.TransformPoint(l.min), Vector3.zero);
-            for (int i = 1; i < 8; i++)
-                b.Encapsulate(transform.TransformPoint(new Vector3(
-                    (i & 1) == 0 ? l.min.x : l.max.x, (i & 2) == 0 ? l.min.y : l.max.y, (i & 4) == 0 ? l.min.z : l.max.z)));
-            return b;
-        }
     }
 
     public partial class MeshRenderer : Renderer
@@ -470,14 +460,14 @@ namespace UnityEngine
         internal override Bounds WorldBounds()
         {
             MeshFilter mf = GetComponent<MeshFilter>();
-            return mf != null && mf.sharedMesh ? ToWorld(mf.sharedMesh.bounds) : base.WorldBounds();
+            return mf != null && mf.sharedMesh ? transform.ToWorld(mf.sharedMesh.bounds) : base.WorldBounds();
         }
     }
 
     public partial class SkinnedMeshRenderer : Renderer
     {
         public Mesh sharedMesh;
-        internal override Bounds WorldBounds() { return sharedMesh ? ToWorld(sharedMesh.bounds) : base.WorldBounds(); }
+        internal override Bounds WorldBounds() { return sharedMesh ? transform.ToWorld(sharedMesh.bounds) : base.WorldBounds(); }
     }
 
     public sealed partial class MeshFilter : Component

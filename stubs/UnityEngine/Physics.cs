@@ -22,19 +22,7 @@ namespace UnityEngine
         public bool isTrigger;
         protected virtual Bounds LocalBounds() { return new Bounds(Vector3.zero, Vector3.zero); }
 
-        // The local box's eight corners taken to world space.
-        public Bounds bounds
-        {
-            get
-            {
-                Bounds l = LocalBounds();
-                Bounds b = new Bounds(transform.TransformPoint(l.min), Vector3.zero);
-                for (int i = 1; i < 8; i++)
-                    b.Encapsulate(transform.TransformPoint(new Vector3(
-                        (i & 1) == 0 ? l.min.x : l.max.x, (i & 2) == 0 ? l.min.y : l.max.y, (i & 4) == 0 ? l.min.z : l.max.z)));
-                return b;
-            }
-        }
+        public Bounds bounds { get { return transform.ToWorld(LocalBounds()); } }
     }
 
     public partial class BoxCollider : Collider

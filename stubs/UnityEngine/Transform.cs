@@ -84,6 +84,15 @@ namespace UnityEngine
             v = Quaternion.Inverse(localRotation) * (v - localPosition);
             return new Vector3(Div(v.x, localScale.x), Div(v.y, localScale.y), Div(v.z, localScale.z));
         }
+        // A local box's eight corners taken to world space.
+        internal Bounds ToWorld(Bounds l)
+        {
+            Bounds b = new Bounds(TransformPoint(l.min), Vector3.zero);
+            for (int i = 1; i < 8; i++)
+                b.Encapsulate(TransformPoint(new Vector3(
+                    (i & 1) == 0 ? l.min.x : l.max.x, (i & 2) == 0 ? l.min.y : l.max.y, (i & 4) == 0 ? l.min.z : l.max.z)));
+            return b;
+        }
         public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
         public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
