@@ -1,4 +1,4 @@
-// Stand-in for the host game (Rogue Tower): enemies, the way they walk the path, and waypoints.
+// Stand-in for the host game: enemies, the way they walk the path, and waypoints.
 // Only what the plug-in reads, calls or patches, with plain real bodies.
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,4 @@
-// Stand-in for the host game (Rogue Tower): the scene's managers (health, gold and mana, waves,
+// Stand-in for the host game: the scene's managers (health, gold and mana, waves,
 // cards, unlocks, building, pause, options, pop-up texts, sound). Plain real bodies, no audio.
 using System.Collections;
 using System.Collections.Generic;

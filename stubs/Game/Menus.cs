@@ -1,4 +1,4 @@
-// Stand-in for the host game (Rogue Tower): the panels of towers and buildings, the build
+// Stand-in for the host game: the panels of towers and buildings, the build
 // buttons, the upgrade cards and the main menu's play panel. Only what the plug-in uses.
 using System.Runtime.CompilerServices;
 using System.Collections.Generic;

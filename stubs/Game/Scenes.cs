@@ -1,4 +1,4 @@
-// Stand-in for the host game (Rogue Tower): its prefab assets and its two scenes, MainMenu and
+// Stand-in for the host game: its prefab assets and its two scenes, MainMenu and
 // GameScene, built in code with only the objects the plug-in looks up.
 using System;
 using System.Collections.Generic;

@@ -1,4 +1,4 @@
-// Stand-in for the host game (Rogue Tower): towers, their stats, targeting and shots, and the
+// Stand-in for the host game: towers, their stats, targeting and shots, and the
 // plain buildings (Mine, University, HauntedHouse). Only what the plug-in reads, calls or patches.
 using System.Runtime.CompilerServices;
 using UnityEngine;
