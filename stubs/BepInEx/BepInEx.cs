@@ -69,7 +69,7 @@ namespace BepInEx
 
 namespace BepInEx.Logging
 {
-    public enum LogLevel { Error, Warning, Info, Debug }
+    public enum LogLevel { Error, Warning, Info }
 
     public class ManualLogSource
     {
@@ -83,7 +83,6 @@ namespace BepInEx.Logging
         public void LogInfo(object data) { Log(LogLevel.Info, data); }
         public void LogWarning(object data) { Log(LogLevel.Warning, data); }
         public void LogError(object data) { Log(LogLevel.Error, data); }
-        public void LogDebug(object data) { Log(LogLevel.Debug, data); }
     }
 }
 

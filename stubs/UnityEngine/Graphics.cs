@@ -217,7 +217,6 @@ namespace UnityEngine
         {
             if (!keywords.Contains(keyword)) keywords = keywords.Concat(new[] { keyword }).ToArray();
         }
-        public void DisableKeyword(string keyword) { keywords = keywords.Where(k => k != keyword).ToArray(); }
     }
 
     public partial class Texture : Object
@@ -251,24 +250,6 @@ namespace UnityEngine
 
         // RGB24 keeps no alpha: it reads back as opaque.
         private Color32 Store(Color32 c) { if (format == TextureFormat.RGB24) c.a = 255; return c; }
-
-        private int Wrap(int i, int n)
-        {
-            if (wrapMode == TextureWrapMode.Repeat) return ((i % n) + n) % n;
-            return i < 0 ? 0 : i >= n ? n - 1 : i;
-        }
-
-        public Color GetPixel(int x, int y) { return pixels[Wrap(y, h) * w + Wrap(x, w)]; }
-        public void SetPixel(int x, int y, Color color)
-        {
-            pixels[Wrap(y, h) * w + Wrap(x, w)] = Store(color);
-        }
-        public Color32[] GetPixels32() { return (Color32[])pixels.Clone(); }
-        public void SetPixels32(Color32[] colors)
-        {
-            if (colors.Length < pixels.Length) throw new ArgumentException("Array size must be at least width*height");
-            for (int i = 0; i < pixels.Length; i++) pixels[i] = Store(colors[i]);
-        }
 
         // Nothing to upload: the pixels here are the only copy (the stand-in's no-op by design).
         public void Apply() { }
@@ -416,7 +397,6 @@ namespace UnityEngine
         // The copies this renderer made for itself; a clone makes its own again.
         [NonSerialized] private HashSet<Material> ownCopies = new HashSet<Material>();
         public Rendering.ShadowCastingMode shadowCastingMode { get; set; } = Rendering.ShadowCastingMode.On;
-        public bool receiveShadows { get; set; } = true;
 
         public bool enabled { get { return isEnabled; } set { isEnabled = value; } }
         public Material sharedMaterial
@@ -493,8 +473,6 @@ namespace UnityEngine
         public bool loop { get; set; }
         public bool useWorldSpace { get; set; } = true;
         public float widthMultiplier { get; set; } = 1f;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
         public Color startColor { get; set; } = Color.white;
         public Color endColor { get; set; } = Color.white;
 
@@ -570,7 +548,6 @@ namespace UnityEngine
             // A constant curve's multiplier is its (upper) constant.
             public float startSizeMultiplier { get { return ps.startSize.constantMax; } set { ps.startSize.constantMax = value; } }
             public float startSpeedMultiplier { get { return ps.startSpeed.constantMax; } set { ps.startSpeed.constantMax = value; } }
-            public float startLifetimeMultiplier { get { return ps.startLifetime.constantMax; } set { ps.startLifetime.constantMax = value; } }
         }
 
         public struct ColorOverLifetimeModule
@@ -615,7 +592,7 @@ namespace UnityEngine
         public struct MinMaxCurve
         {
             private ParticleSystemCurveMode m_Mode;
-            private float m_ConstantMin, m_ConstantMax;
+            private float m_ConstantMax;
 
             public MinMaxCurve(float constant) : this() { m_Mode = ParticleSystemCurveMode.Constant; m_ConstantMax = constant; }
             public static implicit operator MinMaxCurve(float constant) { return new MinMaxCurve(constant); }
@@ -623,7 +600,6 @@ namespace UnityEngine
             public ParticleSystemCurveMode mode { get { return m_Mode; } set { m_Mode = value; } }
             // As in the engine, constant is constantMax.
             public float constant { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
-            public float constantMin { get { return m_ConstantMin; } set { m_ConstantMin = value; } }
             public float constantMax { get { return m_ConstantMax; } set { m_ConstantMax = value; } }
         }
     }
@@ -637,53 +613,14 @@ namespace UnityEngine
     }
 
     [Serializable]
-    public struct GradientAlphaKey
-    {
-        public float alpha;
-        public float time;
-        public GradientAlphaKey(float alpha, float time) { this.alpha = alpha; this.time = time; }
-    }
-
-    [Serializable]
     public partial class Gradient
     {
         private GradientColorKey[] m_ColorKeys = { new GradientColorKey(Color.white, 0f), new GradientColorKey(Color.white, 1f) };
-        private GradientAlphaKey[] m_AlphaKeys = { new GradientAlphaKey(1f, 0f), new GradientAlphaKey(1f, 1f) };
 
         public GradientColorKey[] colorKeys
         {
             get { return (GradientColorKey[])m_ColorKeys.Clone(); }
             set { m_ColorKeys = value.OrderBy(k => k.time).ToArray(); }
-        }
-        public GradientAlphaKey[] alphaKeys
-        {
-            get { return (GradientAlphaKey[])m_AlphaKeys.Clone(); }
-            set { m_AlphaKeys = value.OrderBy(k => k.time).ToArray(); }
-        }
-        public void SetKeys(GradientColorKey[] colorKeys, GradientAlphaKey[] alphaKeys)
-        {
-            this.colorKeys = colorKeys; this.alphaKeys = alphaKeys;
-        }
-
-        // Blends linearly between the keys around t; before the first and after the last key it holds.
-        public Color Evaluate(float time)
-        {
-            Color c = Blend(m_ColorKeys.Select(k => (k.time, k.color)).ToArray(), time, Color.white);
-            Color a = Blend(m_AlphaKeys.Select(k => (k.time, new Color(k.alpha, 0, 0, 0))).ToArray(), time, Color.white);
-            c.a = a.r;
-            return c;
-        }
-        private static Color Blend((float t, Color c)[] keys, float time, Color none)
-        {
-            if (keys.Length == 0) return none;
-            if (time <= keys[0].t) return keys[0].c;
-            for (int i = 1; i < keys.Length; i++)
-                if (time <= keys[i].t)
-                {
-                    float span = keys[i].t - keys[i - 1].t;
-                    return Color.Lerp(keys[i - 1].c, keys[i].c, span > 0f ? (time - keys[i - 1].t) / span : 1f);
-                }
-            return keys[keys.Length - 1].c;
         }
     }
 

@@ -10,7 +10,6 @@ using UnityEngine.SceneManagement;
 namespace UnityEngine
 {
     public enum PrimitiveType { Sphere, Capsule, Cylinder, Cube, Plane, Quad }
-    public enum HideFlags { None = 0, HideAndDontSave = 61 }
 
     [AttributeUsage(AttributeTargets.Field)] public class SerializeField : Attribute { }
 
@@ -20,10 +19,8 @@ namespace UnityEngine
         [NonSerialized] private string objName = "";
         [NonSerialized] private static int nextId;
         [NonSerialized] private int id = ++nextId;
-        [NonSerialized] public HideFlags hideFlags;
 
         public virtual string name { get { return objName; } set { objName = value; } }
-        public int GetInstanceID() { return id; }
         public override string ToString() { return name + " (" + GetType().Name + ")"; }
 
         // A destroyed object compares equal to null, as in the engine.
@@ -240,8 +237,6 @@ namespace UnityEngine
             if (value) StandIn.AwakeTree(this);
         }
 
-        public bool CompareTag(string t) { return tag == t; }
-
         internal void Attach(Component c)
         {
             c.go = this;
@@ -286,15 +281,6 @@ namespace UnityEngine
             foreach (Component c in g.components) if (!c.destroyed && c is T t) list.Add(t);
             foreach (Transform ch in g.transform.children.ToList()) Collect(ch.gameObject, inactive, list);
         }
-        public T GetComponentInParent<T>()
-        {
-            for (Transform t = transform; t != null; t = t.parent)
-            {
-                T c = t.gameObject.GetComponent<T>();
-                if (c != null) return c;
-            }
-            return default(T);
-        }
 
         public static GameObject Find(string name)
         {
@@ -328,7 +314,6 @@ namespace UnityEngine
         public GameObject gameObject { get { return go; } }
         public Transform transform { get { return go.transform; } }
         public override string name { get { return go.name; } set { go.name = value; } }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) { return go.tag == t; }
 
         public T GetComponent<T>() { return go.GetComponent<T>(); }
@@ -338,7 +323,6 @@ namespace UnityEngine
         public T GetComponentInChildren<T>(bool includeInactive) { return go.GetComponentInChildren<T>(includeInactive); }
         public T[] GetComponentsInChildren<T>() { return go.GetComponentsInChildren<T>(false); }
         public T[] GetComponentsInChildren<T>(bool includeInactive) { return go.GetComponentsInChildren<T>(includeInactive); }
-        public T GetComponentInParent<T>() { return go.GetComponentInParent<T>(); }
 
         internal override void DestroyNow()
         {
@@ -359,14 +343,10 @@ namespace UnityEngine
         [NonSerialized] internal bool awoken, started;
 
         public Coroutine StartCoroutine(IEnumerator routine) { return StandIn.StartCoroutine(this, routine); }
-        public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
-        public void StopAllCoroutines() { StandIn.StopCoroutines(this); }
-        public static void print(object message) { Debug.Log(message); }
     }
 
     public static class Debug
     {
-        public static void Log(object m) { Console.WriteLine(m); }
         public static void LogWarning(object m) { Console.WriteLine("Warning: " + m); }
         public static void LogError(object m) { Console.WriteLine("Error: " + m); }
         public static void LogException(Exception e) { Console.WriteLine("Exception: " + e); }

@@ -86,11 +86,6 @@ namespace UnityEngine
             return found;
         }
 
-        public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance = Mathf.Infinity, int layerMask = -1)
-        {
-            return Raycast(ray.origin, ray.direction, out hit, maxDistance, layerMask);
-        }
-
         // Transforms are always current here; nothing waits to be synced.
         public static void SyncTransforms() { }
 

@@ -96,11 +96,6 @@ namespace UnityEngine
             return c;
         }
 
-        internal static void StopCoroutines(MonoBehaviour owner)
-        {
-            foreach (Coroutine c in routines) if (c.owner == owner) c.done = true;
-        }
-
         // Runs the routine to its next wait.
         private static void Advance(Coroutine c)
         {
@@ -204,7 +199,6 @@ namespace UnityEngine
     public static class Time
     {
         public static float deltaTime { get; private set; }
-        public static float unscaledDeltaTime { get; private set; }
         public static float time { get; private set; }
         public static float unscaledTime { get; private set; }
         public static float realtimeSinceStartup { get { return unscaledTime; } }
@@ -214,7 +208,6 @@ namespace UnityEngine
         internal static void Advance(float dt)
         {
             frameCount++;
-            unscaledDeltaTime = dt;
             unscaledTime += dt;
             deltaTime = dt * timeScale;
             time += deltaTime;
@@ -224,8 +217,6 @@ namespace UnityEngine
     public static class Application
     {
         internal static bool quitting;
-        public static bool isPlaying { get { return true; } }
-        public static string dataPath { get { return StandIn.GameFolder; } }
         public static void Quit()
         {
             quitting = true;
@@ -263,10 +254,6 @@ namespace UnityEngine
             return Values().TryGetValue(key, out string v) && int.TryParse(v, out int r) ? r : def;
         }
         public static void SetInt(string key, int value) { Values()[key] = value.ToString(); }
-        public static string GetString(string key, string def = "") { return Values().TryGetValue(key, out string v) ? v : def; }
-        public static void SetString(string key, string value) { Values()[key] = value; }
-        public static bool HasKey(string key) { return Values().ContainsKey(key); }
-        public static void DeleteKey(string key) { Values().Remove(key); }
         public static void Save()
         {
             if (values == null) return;
@@ -292,7 +279,6 @@ namespace UnityEngine.SceneManagement
         internal int handle;
         internal string sceneName;
         public string name { get { return sceneName; } }
-        public bool isLoaded { get { return handle != 0; } }
         public bool IsValid() { return handle != 0; }
         public static bool operator ==(Scene a, Scene b) { return a.handle == b.handle; }
         public static bool operator !=(Scene a, Scene b) { return a.handle != b.handle; }
@@ -307,7 +293,6 @@ namespace UnityEngine.SceneManagement
         internal static readonly Scene DontDestroyScene = new Scene { handle = -1, sceneName = "DontDestroyOnLoad" };
         public static event Events.UnityAction<Scene, LoadSceneMode> sceneLoaded;
 
-        public static Scene GetActiveScene() { return active; }
         // New objects go to the open scene; before any scene is open, to a first untitled one.
         internal static Scene ActiveSceneForNew()
         {
@@ -316,7 +301,6 @@ namespace UnityEngine.SceneManagement
             return active;
         }
         public static void LoadScene(string name) { StandIn.pendingScene = name; }
-        public static void LoadScene(int index) { throw new NotSupportedException("scenes load by name here"); }
         internal static void Open(string name) { active = new Scene { handle = nextHandle++, sceneName = name }; }
         internal static void Loaded()
         {

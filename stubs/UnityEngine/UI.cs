@@ -6,14 +6,8 @@ using UnityEngine.Events;
 
 namespace UnityEngine
 {
-    public enum RenderMode { ScreenSpaceOverlay, ScreenSpaceCamera, WorldSpace }
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
-    public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
-
     public sealed partial class Canvas : Behaviour
     {
-        public RenderMode renderMode { get; set; } = RenderMode.ScreenSpaceOverlay;
-        public int sortingOrder { get; set; }
     }
 }
 
@@ -66,26 +60,20 @@ namespace UnityEngine.UI
     public partial class Graphic : MonoBehaviour
     {
         public Color color { get; set; } = Color.white;
-        public bool raycastTarget { get; set; } = true;
     }
 
     public partial class Text : Graphic
     {
         public string text { get; set; } = "";
-        public int fontSize { get; set; } = 14;
-        public TextAnchor alignment { get; set; } = TextAnchor.UpperLeft;
-        public FontStyle fontStyle { get; set; } = FontStyle.Normal;
     }
 
     public partial class Image : Graphic
     {
         public Sprite sprite { get; set; }
-        public bool preserveAspect { get; set; }
     }
 
     public partial class Selectable : MonoBehaviour
     {
-        public bool interactable { get; set; } = true;
     }
 
     public partial class Button : Selectable
@@ -112,6 +100,5 @@ namespace UnityEngine.UI
                 onValueChanged.Invoke(value);
             }
         }
-        public void SetIsOnWithoutNotify(bool value) { m_IsOn = value; }
     }
 }
