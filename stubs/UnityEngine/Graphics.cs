@@ -347,8 +347,7 @@ namespace UnityEngine
         {
             var px = new Color32[1280 * 720];
             Array.Fill(px, ScreenColor());
-            string path = System.IO.Path.IsPathRooted(filename) ? filename : System.IO.Path.Combine(StandIn.GameFolder, filename);
-            System.IO.File.WriteAllBytes(path, Png.Encode(1280, 720, px));
+            System.IO.File.WriteAllBytes(filename, Png.Encode(1280, 720, px));   // a relative path is the working folder's
         }
     }
 
