@@ -223,16 +223,11 @@ public static class GameScenes
         }
         GameObject back = Ui("BackButton", menu.transform, new Vector2(0, -100), new Vector2(160, 30), typeof(Image), typeof(Button));
         Label("Text", back.transform, Vector2.zero, "Back");
-        PlayMenu pm = menu.AddComponent<PlayMenu>();
-        pm.Init(toggles[0], toggles[1], toggles[2]);
-        GameObject play = Ui("PlayButton", menu.transform, new Vector2(0, -140), new Vector2(160, 30), typeof(Image), typeof(Button));
-        Label("Text", play.transform, Vector2.zero, "Play");
-        play.GetComponent<Button>().onClick.AddListener(() => pm.StartGame(0));
+        menu.AddComponent<PlayMenu>().Init(toggles[0], toggles[1], toggles[2]);
     }
 
     private static void BuildGame()
     {
-        MakeAssets();
         MainCamera(new Vector3(8, 10, -8));
         foreach (Type t in new[] { typeof(GameManager), typeof(ResourceManager), typeof(SpawnManager), typeof(CardManager),
             typeof(TowerUnlockManager), typeof(BuildingManager), typeof(PauseMenu), typeof(OptionsMenu), typeof(ObjectPool), typeof(SFXManager) })
@@ -243,13 +238,10 @@ public static class GameScenes
         var wps = new List<Waypoint>();
         for (int z = 10; z >= -10; z -= 5)
             wps.Add(Node("Waypoint" + wps.Count, path.transform, new Vector3(0, 0, z)).AddComponent<Waypoint>());
-        for (int i = wps.Count - 1; i >= 0; i--)
+        for (int i = wps.Count - 2; i >= 0; i--)
         {
-            if (i < wps.Count - 1)
-            {
-                wps[i].Link(wps[i + 1]);
-                wps[i].distanceFromEnd = wps[i + 1].distanceFromEnd + Vector3.Distance(wps[i].transform.position, wps[i + 1].transform.position);
-            }
+            wps[i].Link(wps[i + 1]);
+            wps[i].distanceFromEnd = wps[i + 1].distanceFromEnd + Vector3.Distance(wps[i].transform.position, wps[i + 1].transform.position);
         }
         for (int z = -10; z <= 10; z++)
             Part("PathTile", path.transform, new Vector3(0, -0.1f, z), new Vector3(1, 0.2f, 1), new Color(0.6f, 0.5f, 0.35f));

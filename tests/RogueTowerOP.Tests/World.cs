@@ -49,9 +49,9 @@ namespace RogueTowerOP.Tests
         }
 
         // Built as the game builds: a copy of the prefab on a grass cell, started on the next frame.
-        public static GameObject Build(string prefab, float x = 1f, float z = 0f)
+        public static GameObject Build(string prefab, float x = 1f)
         {
-            GameObject g = UnityEngine.Object.Instantiate(Prefab(prefab), new Vector3(x, 0f, z), Quaternion.identity);
+            GameObject g = UnityEngine.Object.Instantiate(Prefab(prefab), new Vector3(x, 0f, 0f), Quaternion.identity);
             StandIn.Step();
             return g;
         }
