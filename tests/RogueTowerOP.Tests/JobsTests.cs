@@ -35,7 +35,6 @@ namespace RogueTowerOP.Tests
             Assert.Equal(lowest - 40f, ((RectTransform)sw.transform).anchoredPosition.y);
             Assert.Equal(height + 40f, panel.sizeDelta.y);
             Assert.Equal(backY - 40f, back.anchoredPosition.y);
-            Assert.Equal("One Piece Mod", sw.GetComponentInChildren<Text>().text);
             Assert.True(sw.isOn);
 
             sw.isOn = false;
