@@ -49,11 +49,11 @@ namespace RogueTowerOP
             var go = new GameObject("OPBolt");
             var lr = go.AddComponent<LineRenderer>();
             // Each bolt gets its own copy, so setting its colour below leaves the source material
-            // and other bolts unchanged.
-            lr.material = NewTowers.LightningMat != null
-                ? new Material(NewTowers.LightningMat) : LineMat();
-            if (lr.material.HasProperty("_Color"))
-                lr.material.color = new Color(c.r * 4f, c.g * 4f, c.b * 2f, 1f);
+            // and other bolts unchanged. The Fader destroys the copy with the bolt.
+            lr.material = new Material(NewTowers.LightningMat != null
+                ? NewTowers.LightningMat : LineMat());
+            if (lr.sharedMaterial.HasProperty("_Color"))
+                lr.sharedMaterial.color = new Color(c.r * 4f, c.g * 4f, c.b * 2f, 1f);
             lr.useWorldSpace = true;
             lr.widthMultiplier = 0.07f;
             lr.startColor = lr.endColor = c;
@@ -82,6 +82,7 @@ namespace RogueTowerOP
             var f = go.AddComponent<Fader>();
             // This is not a ring, so Fader only fades the colour and keeps these positions.
             f.Init(lr, time, Vector3.zero, 0f, false);
+            f.own = lr.sharedMaterial;
         }
 
         /// <summary>Rayo recto (Maxi).</summary>
@@ -173,6 +174,7 @@ namespace RogueTowerOP
         float radius;
         bool ring;
         Color c0;
+        public Material own;   // material propio del efecto, que se va con el
 
         public void Init(LineRenderer l, float tm, Vector3 ctr, float r, bool isRing)
         {
@@ -186,7 +188,7 @@ namespace RogueTowerOP
         void Update()
         {
             t += Time.deltaTime;
-            if (t >= time) { Destroy(gameObject); return; }
+            if (t >= time) { Destroy(gameObject); if (own != null) Destroy(own); return; }
             Step();
         }
 
