@@ -94,7 +94,7 @@ namespace RogueTowerOP {
             r.material = new Material(sphereMat) { color = c };
             r.shadowCastingMode = UnityEngine.Rendering.ShadowCastingMode.Off;
             d.transform.position = center;
-            d.AddComponent<Grower>().Init(r.material, c, r0, r1, time);
+            d.AddComponent<Grower>().Init(r.sharedMaterial, c, r0, r1, time);
         }
 
         // Projectile slides on its own from one world point to another.
@@ -300,6 +300,7 @@ namespace RogueTowerOP {
             t += Time.deltaTime;
             if (t >= time) {
                 Destroy(gameObject);
+                Destroy(mat);
                 return;
             }
             Step();
