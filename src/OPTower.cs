@@ -151,6 +151,8 @@ namespace RogueTowerOP
                     ? new Func<VoxelModel>(() => Segment(new Color32(240, 240, 240, 255)))
                     : new Func<VoxelModel>(() => Segment(new Color32(246, 201, 162, 255))), null, out _);
             float scale = gear5 ? 2.6f : 1f;
+            UnityEngine.Object.Destroy(fist, 1f);   // por si la torre se va a mitad del puñetazo
+            UnityEngine.Object.Destroy(arm, 1f);
             fist.transform.localScale = Vector3.one * scale * 1.05f;
             SFXManager.instance.PlaySound(Sound.ArrowShot, transform.position);
             if (figure) figure.gameObject.SetActive(true);
@@ -375,6 +377,7 @@ namespace RogueTowerOP
             Vector3 end = target != null ? Mid(target) : from;
             float dist = Mathf.Max(0.3f, Vector3.Distance(from, end));
             float time = dist / speed;
+            if (vis != null) UnityEngine.Object.Destroy(vis, time + 1f);   // por si la torre se va en vuelo
             float nextBit = 0f;
             for (float t = 0; t < time; t += Time.deltaTime)
             {
@@ -722,6 +725,7 @@ namespace RogueTowerOP
             GameObject pool = Skins.Figure("lavapool", Characters.LavaPool, null, out _);
             pool.transform.position = hitAt + Vector3.up * 0.02f;
             pool.transform.localScale = new Vector3(1.6f, 1f, 1.6f);
+            UnityEngine.Object.Destroy(pool, 5f);   // si la torre se va antes, esta corrutina para: que el charco no se quede
             for (float t = 0; t < 4f; t += 0.5f)                        // quema unos segundos, encogiéndose
             {
                 yield return new WaitForSeconds(0.5f);
