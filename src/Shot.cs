@@ -87,10 +87,13 @@ namespace RogueTowerOP
                 cam.clearFlags = CameraClearFlags.SolidColor;
                 cam.backgroundColor = new Color(0.47f, 0.53f, 0.66f);
             }
-            // The render texture is reused only while the size matches, and is recreated
-            // otherwise.
+            // The render texture is reused only while the size matches; otherwise the old one is
+            // destroyed and a new one made.
             if (rt == null || rt.width != w || rt.height != h)
+            {
+                if (rt != null) Destroy(rt);
                 rt = new RenderTexture(w, h, 24) { antiAliasing = 4 };
+            }
             cam.targetTexture = rt;
             var dir = Quaternion.Euler(pitch, yaw, 0f) * Vector3.forward;
             // The camera is pulled back by dist along the view direction so the target sits at the
