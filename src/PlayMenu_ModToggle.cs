@@ -32,10 +32,10 @@ namespace RogueTowerOP
                 // also flipping monster mode.
                 m.onValueChanged = new Toggle.ToggleEvent();
                 // Defaults to on when nothing has been saved yet.
-                m.isOn = PlayerPrefs.GetInt("OPModEnabled", 1) == 1;
+                m.isOn = PlayerPrefs.GetInt(Plugin.PrefKey, 1) == 1;
                 m.onValueChanged.AddListener(on =>
                 {
-                    PlayerPrefs.SetInt("OPModEnabled", on ? 1 : 0); PlayerPrefs.Save();
+                    PlayerPrefs.SetInt(Plugin.PrefKey, on ? 1 : 0); PlayerPrefs.Save();
                     if (SFXManager.instance != null) SFXManager.instance.ButtonClick();
                 });
                 foreach (Text tx in go.GetComponentsInChildren<Text>(true)) tx.text = "One Piece Mod";

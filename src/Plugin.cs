@@ -9,7 +9,7 @@ namespace RogueTowerOP
     /// <summary>
     /// "One Piece" para Rogue Tower.
     /// </summary>
-    [BepInPlugin(GUID, "Rogue Tower One Piece", "1.0.0")]
+    [BepInPlugin(GUID, "Rogue Tower One Piece", Version)]
     public class Plugin : BaseUnityPlugin
     {
         public const string GUID = "prirabex.roguetower.onepiece";
