@@ -563,7 +563,7 @@ namespace RogueTowerOP
             Color32 gold = C("f2c12e");
             Color32 hex = C("");
             // yellow hoodie, dark sleeves, spotted trousers
-            Body(m, coat, gold, C(""), Black, false, new Color32?(Black), 1, 2);
+            Body(m, coat, gold, C(""), Black, false, Black, 1, 2);
             m.Box(-1, 5, 1, 0, 6, 1, Black);                   // the emblem on the chest
             m.Set(-2, 3, 0, hex); m.Set(1, 2, -1, hex); m.Set(0, 1, 0, hex);
             Hair(m, Black, 10, true);   // short black hair

@@ -62,16 +62,16 @@ namespace RogueTowerOP {
             // is dumped and rendered only once.
             HashSet<GameObject> towers = new HashSet<GameObject>();
             foreach (BuildButtonUI b in Resources.FindObjectsOfTypeAll<BuildButtonUI>().Where(b => b.gameObject.scene.IsValid())) {
-                GameObject tower = bbTower.Invoke(b);
+                GameObject tower = bbTower(b);
                 sb.AppendLine("#### BUTTON " + Path(b.transform) + " active=" + b.gameObject.activeSelf + " -> " + (tower != null ? tower.name : "null"));
                 Tree(b.transform, sb, 1, false);
                 if (tower != null && towers.Add(tower)) {
                     sb.AppendLine("#### PREFAB " + tower.name);
                     Tree(tower.transform, sb, 1, true);
                     Tower t = tower.GetComponent<Tower>();
-                    if (t != null && towerUI.Invoke(t) != null && towers.Add(towerUI.Invoke(t))) {
-                        sb.AppendLine("#### TOWERUI " + towerUI.Invoke(t).name);
-                        Tree(towerUI.Invoke(t).transform, sb, 1, false);
+                    if (t != null && towerUI(t) != null && towers.Add(towerUI(t))) {
+                        sb.AppendLine("#### TOWERUI " + towerUI(t).name);
+                        Tree(towerUI(t).transform, sb, 1, false);
                     }
                 }
             }

@@ -99,8 +99,7 @@ namespace RogueTowerOP {
 
         // Projectile slides on its own from one world point to another.
         public static GameObject Slide(string id, System.Func<VoxelModel> make, Vector3 from, Vector3 to, float time, float scale, float spin = 0f) {
-            VoxelModel m;
-            GameObject g = Skins.Figure(id, make, null, out m);
+            GameObject g = Skins.Figure(id, make, null, out _);
             g.name = "OPSlide";
             g.transform.position = from;
             Vector3 fl = to - from;

@@ -32,8 +32,7 @@ namespace RogueTowerOP
             // The rig is parked far below the origin so the capture happens away from other scene
             // content.
             rig.transform.position = new Vector3(0, -800f, 0);
-            VoxelModel ignored;
-            GameObject figure = Skins.Figure(id, make, rig.transform, out ignored);
+            GameObject figure = Skins.Figure(id, make, rig.transform, out _);
             figure.transform.localPosition = Vector3.zero;
             figure.transform.localRotation = Quaternion.Euler(0, 200f, 0);
 

@@ -80,7 +80,7 @@ namespace RogueTowerOP
         private Collider[] Around(Vector3 p, float r)
         {
             p.y = 0;
-            return Physics.OverlapSphere(p, r, (int)enemyMaskF(tw), QueryTriggerInteraction.Collide);
+            return Physics.OverlapSphere(p, r, enemyMaskF(tw), QueryTriggerInteraction.Collide);
         }
 
         public void SetShots(int n) => shots = n;
@@ -306,13 +306,12 @@ namespace RogueTowerOP
             Color32[] gold = { K("fff47f"), K("ffd93d"), K("ffffff") };
             foreach (GameObject t in targets)
             {
-                GameObject target0 = t;
                 GameObject vis = Skins.Figure("lightbolt", LightBolt, null, out _);
                 vis.transform.localScale = Vector3.one * 1.05f;
-                StartCoroutine(Fly(vis, muzzle.position, target0, 30f, 0f, gold, true,
+                StartCoroutine(Fly(vis, muzzle.position, t, 30f, 0f, gold, true,
                     at =>
                     {
-                        Hit(target0);
+                        Hit(t);
                         FX.Burst(at, gold, 8, 2.4f, 0.07f, 0.35f, 1f, true);
                     }));
             }
@@ -430,7 +429,7 @@ namespace RogueTowerOP
             if (d.sqrMagnitude < 0.001f) d = transform.forward;
             d.Normalize();
             Vector3 end = from + d * tw.range;
-            Collider[] hit = Physics.OverlapCapsule(from, end, 0.55f, (int)enemyMaskF(tw), QueryTriggerInteraction.Collide);
+            Collider[] hit = Physics.OverlapCapsule(from, end, 0.55f, enemyMaskF(tw), QueryTriggerInteraction.Collide);
             foreach (Collider c in hit)
             {
                 Hit(c.gameObject);
@@ -442,7 +441,7 @@ namespace RogueTowerOP
             SFXManager.instance.PlaySound(Sound.Waterball, transform.position);
         }
 
-        private System.Collections.IEnumerator Splash(Vector3 from, Vector3 to, float time)
+        private IEnumerator Splash(Vector3 from, Vector3 to, float time)
         {
             for (float t = 0; t < time; t += 0.05f)
             {
@@ -582,21 +581,20 @@ namespace RogueTowerOP
             FX.Burst(muzzle.position, PinkCols, 6, 1.2f, 0.06f, 0.35f, -1f, true);
             foreach (GameObject t in cadena)
             {
-                GameObject tt = t;
                 GameObject a = Skins.Figure("arrow", FX.ArrowModel, null, out _);
                 a.transform.localScale = Vector3.one * 1.05f;
-                StartCoroutine(Fly(a, muzzle.position, tt, 8f, 0.5f, PinkCols, true, at =>
+                StartCoroutine(Fly(a, muzzle.position, t, 8f, 0.5f, PinkCols, true, at =>
                 {
                     // petrificado: x2.5 y más piedras
-                    if (Stoned(tt))
+                    if (Stoned(t))
                     {
-                        Hit(tt, 2.5f);
+                        Hit(t, 2.5f);
                         FX.Burst(at, StoneCols, 14, 2f, 0.09f, 0.5f, 6f, false);
                     }
                     else
                     {
-                        Hit(tt);
-                        if (UnityEngine.Random.value < 0.10f) Petrify(tt, 1.5f);
+                        Hit(t);
+                        if (UnityEngine.Random.value < 0.10f) Petrify(t, 1.5f);
                         else FX.Burst(at, PinkCols, 6, 1.5f, 0.07f, 0.45f, 5f, true);
                     }
                 }));
@@ -771,10 +769,9 @@ namespace RogueTowerOP
                 Transform muzzle = muzzleF(tw);
                 GameObject a = Skins.Figure("crescent", () => FX.Crescent(K("e82a2a"), K("fff0f0")), null, out _);
                 a.transform.localScale = Vector3.one * 1.05f;
-                GameObject tt = target;
-                StartCoroutine(Fly(a, muzzle.position, tt, 14f, 0f, RedCols, true, at =>
+                StartCoroutine(Fly(a, muzzle.position, target, 14f, 0f, RedCols, true, at =>
                 {
-                    Hit(tt);
+                    Hit(target);
                     FX.Burst(at, RedCols, 8, 1.8f, 0.07f, 0.35f, 4f, true);
                 }));
                 SFXManager.instance.PlaySound(Sound.SwordSlash, transform.position);

@@ -297,17 +297,16 @@ namespace RogueTowerOP
             VoxelModel model;
             figureGo = Skins.Figure(s.Id, s.Model, parent, out model);
             figureGo.name = "OPFigure";
-            var go = figureGo;
-            go.transform.localRotation = Quaternion.identity;
-            go.transform.localScale = Vector3.one * Skins.FigureScale;
-            go.transform.localPosition = turret != null ? Vector3.zero : new Vector3(0f, topY + s.Lift, 0f);
+            figureGo.transform.localRotation = Quaternion.identity;
+            figureGo.transform.localScale = Vector3.one * Skins.FigureScale;
+            figureGo.transform.localPosition = turret != null ? Vector3.zero : new Vector3(0f, topY + s.Lift, 0f);
             // Sin torreta propia el personaje mira hacia la camara.
             if (turret == null && Camera.main != null)
             {
                 Vector3 f = Camera.main.transform.forward;
                 // The yaw comes from the reversed camera forward, so the figure's +Z points back
                 // at the camera.
-                go.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(-f.x, -f.z) * Mathf.Rad2Deg, 0f);
+                figureGo.transform.rotation = Quaternion.Euler(0f, Mathf.Atan2(-f.x, -f.z) * Mathf.Rad2Deg, 0f);
             }
 
             // Shots and flames come from the figure's muzzle point, scaled by the same factor as
@@ -331,8 +330,7 @@ namespace RogueTowerOP
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    VoxelModel og;
-                    var g = Skins.Figure(s.Id + "_orb", s.Orbiter, transform, out og);
+                    var g = Skins.Figure(s.Id + "_orb", s.Orbiter, transform, out _);
                     g.name = "OPFigure_orb";
                     orbiters.Add(g);
                 }
