@@ -153,7 +153,7 @@ namespace RogueTowerOP
             float scale = gear5 ? 2.6f : 1f;
             UnityEngine.Object.Destroy(fist, 1f);   // por si la torre se va a mitad del puñetazo
             UnityEngine.Object.Destroy(arm, 1f);
-            fist.transform.localScale = Vector3.one * scale * 1.05f;
+            fist.transform.localScale = Vector3.one * scale * Skins.FigureScale;
             SFXManager.instance.PlaySound(Sound.ArrowShot, transform.position);
             if (figure) figure.gameObject.SetActive(true);
             Vector3 from = muzzle.position, end = target != null
@@ -196,7 +196,7 @@ namespace RogueTowerOP
             Quaternion rot = d.sqrMagnitude > 0.0001f ? Quaternion.LookRotation(d) : Quaternion.identity;
             arm.position = from;
             arm.rotation = rot;
-            arm.localScale = new Vector3(0.07f * 21f, 0.07f * 21f, len / 0.06f);   // grosor constante
+            arm.localScale = new Vector3(0.07f * 21f, 0.07f * 21f, len / VoxelModel.Size);   // grosor constante
             fist.position = to;
             fist.rotation = rot;
         }
@@ -307,7 +307,7 @@ namespace RogueTowerOP
             foreach (GameObject t in targets)
             {
                 GameObject vis = Skins.Figure("lightbolt", LightBolt, null, out _);
-                vis.transform.localScale = Vector3.one * 1.05f;
+                vis.transform.localScale = Vector3.one * Skins.FigureScale;
                 StartCoroutine(Fly(vis, muzzle.position, t, 30f, 0f, gold, true,
                     at =>
                     {
@@ -582,7 +582,7 @@ namespace RogueTowerOP
             foreach (GameObject t in cadena)
             {
                 GameObject a = Skins.Figure("arrow", FX.ArrowModel, null, out _);
-                a.transform.localScale = Vector3.one * 1.05f;
+                a.transform.localScale = Vector3.one * Skins.FigureScale;
                 StartCoroutine(Fly(a, muzzle.position, t, 8f, 0.5f, PinkCols, true, at =>
                 {
                     // petrificado: x2.5 y más piedras
@@ -705,7 +705,7 @@ namespace RogueTowerOP
         {
             Transform muzzle = muzzleF(tw);
             GameObject fist = Skins.Figure("magmafist", FX.MagmaFistModel, null, out _);
-            fist.transform.localScale = Vector3.one * 1.05f * 1.3f;
+            fist.transform.localScale = Vector3.one * Skins.FigureScale * 1.3f;
             SFXManager.instance.PlaySound(Sound.Waterball, transform.position);
             FX.Burst(muzzle.position, SmokeCols, 6, 1f, 0.08f, 0.6f, -1f);
             Vector3 hitAt = Vector3.zero;
@@ -768,7 +768,7 @@ namespace RogueTowerOP
             {
                 Transform muzzle = muzzleF(tw);
                 GameObject a = Skins.Figure("crescent", () => FX.Crescent(K("e82a2a"), K("fff0f0")), null, out _);
-                a.transform.localScale = Vector3.one * 1.05f;
+                a.transform.localScale = Vector3.one * Skins.FigureScale;
                 StartCoroutine(Fly(a, muzzle.position, target, 14f, 0f, RedCols, true, at =>
                 {
                     Hit(target);

@@ -272,9 +272,9 @@ namespace RogueTowerOP
                 pedestalGo = Skins.Figure(s.Id + "_ped", s.Pedestal, transform, out pm);
                 pedestalGo.name = "OPPed";
                 pedestalGo.transform.localPosition = Vector3.zero;
-                // TopY is in model units and is scaled by 0.06, as in the collider height below.
-                // For example, TopY 10 gives 0.6 local units.
-                topY = pm.TopY * 0.06f;
+                // TopY is in model units and is scaled by the voxel size, as in the collider height
+                // below. For example, TopY 10 gives 0.6 local units.
+                topY = pm.TopY * VoxelModel.Size;
             }
             else
             {
@@ -324,7 +324,7 @@ namespace RogueTowerOP
 
             // El colisionador se recorta hasta el techo del personaje si este es mas bajo.
             if (col != null) Skins.FitCollider(col, colCenter, colSize,
-                topY + s.Lift + (model.MaxY + 1) * 0.06f * Skins.FigureScale);
+                topY + s.Lift + (model.MaxY + 1) * VoxelModel.Size * Skins.FigureScale);
 
             if (s.Orbiter != null)
             {

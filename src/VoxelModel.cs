@@ -11,7 +11,7 @@ namespace RogueTowerOP
     /// </summary>
     public class VoxelModel
     {
-        private const float Size = 0.06f;
+        public const float Size = 0.06f;
 
         private readonly Dictionary<(int, int, int), Color32> voxels = new Dictionary<(int, int, int), Color32>();
 
