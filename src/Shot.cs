@@ -250,10 +250,10 @@ namespace RogueTowerOP
             Photo("base.png", Vector3.zero, 16f, 225, 40f, 1280, 720);
 
             // 4) ficha de torre
-            var hancock = built.FirstOrDefault(t => t.towerType == TowerType.Arrow && t.GetComponent<OPTower>() == null);
-            if (hancock != null)
+            var arrowTower = built.FirstOrDefault(t => t.towerType == TowerType.Arrow && t.GetComponent<OPTower>() == null);
+            if (arrowTower != null)
             {
-                hancock.SpawnUI();
+                arrowTower.SpawnUI();
                 yield return new WaitForSeconds(0.8f);
                 ScreenCapture.CaptureScreenshot(Path.Combine(Dir, "towerui.png"));
                 yield return new WaitForSeconds(0.3f);
@@ -264,25 +264,25 @@ namespace RogueTowerOP
                 if (skinBtn != null)
                 {
                     skinBtn.onClick.Invoke();
-                    log.LogInfo("SHOT tras clic: " + skinBtn.GetComponentInChildren<Text>(true)?.text + " / " + hancock.GetComponent<OPSkin>().Label);
+                    log.LogInfo("SHOT tras clic: " + skinBtn.GetComponentInChildren<Text>(true)?.text + " / " + arrowTower.GetComponent<OPSkin>().Label);
                     // Together with the click above, this makes three clicks before the label is
                     // logged.
                     skinBtn.onClick.Invoke(); skinBtn.onClick.Invoke();
-                    log.LogInfo($"SHOT tras 3 clics: {hancock.GetComponent<OPSkin>().Label}");
+                    log.LogInfo($"SHOT tras 3 clics: {arrowTower.GetComponent<OPSkin>().Label}");
                 }
                 yield return new WaitForSeconds(0.3f);
                 if (ui0 != null) ui0.CloseUI();
             }
 
             // venta de la torre del mod
-            var hanco = built.FirstOrDefault(t => t.name.StartsWith("OP_hancock"));
-            if (hanco != null)
+            var hancock = built.FirstOrDefault(t => t.name.StartsWith("OP_hancock"));
+            if (hancock != null)
             {
-                hanco.SpawnUI();
+                hancock.SpawnUI();
                 yield return new WaitForSeconds(0.5f);
                 var ui1 = FindObjectsOfType<TowerUI>().FirstOrDefault();
                 var dem = ui1 != null ? Traverse.Create(ui1).Field("demolishText").GetValue<Text>() : null;
-                log.LogInfo($"SHOT venta hancock: {dem?.text} | extra={hanco.GetComponent<OPTower>().Extra}");
+                log.LogInfo($"SHOT venta hancock: {dem?.text} | extra={hancock.GetComponent<OPTower>().Extra}");
                 ScreenCapture.CaptureScreenshot(Path.Combine(Dir, "towerui_hancock.png"));
                 yield return new WaitForSeconds(0.3f);
                 if (ui1 != null) ui1.CloseUI();
@@ -302,8 +302,8 @@ namespace RogueTowerOP
                 // the turret without pitch.
                 var objCebo = t.transform.position + new Vector3(1.8f, 0.2f, -1.2f);
                 cebo.transform.position = objCebo;
-                var pvPre = Traverse.Create(t).Field("turret").GetValue<GameObject>();
-                if (pvPre != null) { var pvTur = objCebo - pvPre.transform.position; pvTur.y = 0; pvPre.transform.rotation = Quaternion.LookRotation(pvTur); }
+                var turret = Traverse.Create(t).Field("turret").GetValue<GameObject>();
+                if (turret != null) { var aim = objCebo - turret.transform.position; aim.y = 0; turret.transform.rotation = Quaternion.LookRotation(aim); }
                 op.TestFire(cebo);
                 // Waits three frames, plus a per-tower delay, before the photo.
                 yield return null;
