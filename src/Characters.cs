@@ -162,48 +162,48 @@ namespace RogueTowerOP
         public static VoxelModel Caesar()
         {
             var m = new VoxelModel();
-            Color32 coat = C("efdcd0");
-            Color32 claws = C("");
-            Color32 skin = C("b8acdf");
-            Color32 lid = C("");
-            Color32 fur = C("");
+            Color32 skin = C("efdcd0");
+            Color32 coat = C("");
+            Color32 gas = C("b8acdf");
+            Color32 puff = C("");
+            Color32 hair = C("");
             Color32 gold = C("f0d22a");
             // the gas body at the bottom
-            m.Box(-2, 0, -1, 1, 3, 1, skin); m.Box(-3, 2, -2, 2, 3, 2, skin);
-            m.Set(-4, 3, 0, lid); m.Set(3, 2, 1, lid); m.Set(-1, -1, 0, lid);
-            m.Set(1, 1, 3, lid); m.Set(-3, 1, -1, lid);
+            m.Box(-2, 0, -1, 1, 3, 1, gas); m.Box(-3, 2, -2, 2, 3, 2, gas);
+            m.Set(-4, 3, 0, puff); m.Set(3, 2, 1, puff); m.Set(-1, -1, 0, puff);
+            m.Set(1, 1, 3, puff); m.Set(-3, 1, -1, puff);
             // the coat with the striped trim
-            m.Box(-3, 4, -1, 2, 9, 1, claws);
+            m.Box(-3, 4, -1, 2, 9, 1, coat);
             for (int y = 4; y <= 9; y++) m.Box(-2, y, 1, 1, y, 1, (y & 1) == 0 ? gold : Black);
-            m.Box(-3, 2, -2, 2, 9, -2, claws);
-            m.Box(-3, 9, 1, -3, 9, 1, claws); m.Box(2, 9, 1, 2, 9, 1, claws);
+            m.Box(-3, 2, -2, 2, 9, -2, coat);
+            m.Box(-3, 9, 1, -3, 9, 1, coat); m.Box(2, 9, 1, 2, 9, 1, coat);
             // the head
-            m.Box(-3, 10, -2, 2, 15, 3, coat);
+            m.Box(-3, 10, -2, 2, 15, 3, skin);
             m.Box(-2, 12, 3, -2, 13, 3, C("3a2440")); m.Box(1, 12, 3, 1, 13, 3, C("3a2440"));
             m.Set(-2, 12, 3, gold); m.Set(1, 12, 3, gold);
             m.Box(-2, 10, 3, 1, 11, 3, C(""));                                   // mouth
             m.Box(-1, 10, 3, 0, 10, 3, C("c23a6a"));                             // tongue
             m.Set(-3, 11, 3, C("")); m.Set(2, 11, 3, C(""));
             // hair
-            m.Box(-3, 15, -2, 2, 15, 3, fur);
-            m.Box(-3, 14, 3, 2, 14, 3, fur); m.Set(-3, 13, 3, fur); m.Set(2, 13, 3, fur);
+            m.Box(-3, 15, -2, 2, 15, 3, hair);
+            m.Box(-3, 14, 3, 2, 14, 3, hair); m.Set(-3, 13, 3, hair); m.Set(2, 13, 3, hair);
             // long hair down the back
-            m.Box(-4, 5, -3, 3, 15, -3, fur);
+            m.Box(-4, 5, -3, 3, 15, -3, hair);
             for (int y = 5; y <= 14; y++)
             {
                 int off = y % 3 == 0 ? 1 : 0;
-                m.Box(-4 - off, y, -2, -4 - off, y, 0, fur);
-                m.Box(3 + off, y, -2, 3 + off, y, 0, fur);
+                m.Box(-4 - off, y, -2, -4 - off, y, 0, hair);
+                m.Box(3 + off, y, -2, 3 + off, y, 0, hair);
             }
-            m.Box(-3, 16, 1, -2, 16, 2, fur); m.Box(-3, 17, 0, -2, 17, 1, fur); m.Box(-3, 18, -1, -3, 18, 0, fur);
-            m.Box(-4, 18, -2, -4, 18, -3, fur); m.Set(-4, 17, -4, fur);
-            m.Box(1, 16, 1, 2, 16, 2, fur); m.Box(1, 17, 0, 2, 17, 1, fur); m.Box(2, 18, -1, 2, 18, 0, fur);
-            m.Box(3, 18, -2, 3, 18, -3, fur); m.Set(3, 17, -4, fur);
+            m.Box(-3, 16, 1, -2, 16, 2, hair); m.Box(-3, 17, 0, -2, 17, 1, hair); m.Box(-3, 18, -1, -3, 18, 0, hair);
+            m.Box(-4, 18, -2, -4, 18, -3, hair); m.Set(-4, 17, -4, hair);
+            m.Box(1, 16, 1, 2, 16, 2, hair); m.Box(1, 17, 0, 2, 17, 1, hair); m.Box(2, 18, -1, 2, 18, 0, hair);
+            m.Box(3, 18, -2, 3, 18, -3, hair); m.Set(3, 17, -4, hair);
             // arms held forward
-            m.Box(-4, 7, -1, -4, 8, 3, claws);
-            m.Box(3, 7, -1, 3, 8, 3, claws);
-            m.Box(-4, 7, 4, -4, 8, 4, coat); m.Box(3, 7, 4, 3, 8, 4, coat);
-            m.Set(-4, 9, 5, lid); m.Set(3, 9, 5, lid); m.Set(-4, 10, 5, skin);
+            m.Box(-4, 7, -1, -4, 8, 3, coat);
+            m.Box(3, 7, -1, 3, 8, 3, coat);
+            m.Box(-4, 7, 4, -4, 8, 4, skin); m.Box(3, 7, 4, 3, 8, 4, skin);
+            m.Set(-4, 9, 5, puff); m.Set(3, 9, 5, puff); m.Set(-4, 10, 5, gas);
             m.Muzzle = new Vector3(0, 8, 5.5f);
             return m;
         }
@@ -245,7 +245,7 @@ namespace RogueTowerOP
             var m = new VoxelModel();
             Color32 skin = C("deaa7e");
             Color32 dark = C("");
-            Color32 trim = C("");
+            Color32 blade = C("");
             Color32 green = C("4fc24f");
             Color32 gold = C("c9a33a");
             Body(m, skin, C("f0efe6"), C("1f2128"), C("15151a"), false, null, 0, 2);
@@ -264,11 +264,11 @@ namespace RogueTowerOP
             m.Set(-1, 9, 4, C(""));
             m.Box(2, 8, 4, 2, 10, 4, C("c9a33a"));             // guard
             // two katanas at the hips
-            Katana(m, 1, C("1e1826"), C(""), gold, trim);
-            Katana(m, -1, C("b01e2a"), C("e8c06a"), gold, trim);
+            Katana(m, 1, C("1e1826"), C(""), gold, blade);
+            Katana(m, -1, C("b01e2a"), C("e8c06a"), gold, blade);
             // the blade out of the mouth
-            m.Box(3, 9, 4, 8, 9, 4, trim);
-            m.Clear(8, 9, 4, 8, 9, 4); m.Set(8, 10, 4, trim); m.Set(9, 10, 4, trim);
+            m.Box(3, 9, 4, 8, 9, 4, blade);
+            m.Clear(8, 9, 4, 8, 9, 4); m.Set(8, 10, 4, blade); m.Set(9, 10, 4, blade);
             m.Muzzle = new Vector3(0, 7, 6);
             return m;
         }
@@ -377,22 +377,22 @@ namespace RogueTowerOP
         {
             var m = new VoxelModel();
             Color32 skin = C("c98d62");
-            Color32 boot = C("7a5232");
-            Color32 brown = C("17161b");
+            Color32 overalls = C("7a5232");
+            Color32 hair = C("17161b");
             Color32 orange = C("f0a030");
-            Body(m, skin, skin, boot, C("4a3020"), true, null, 2, 2);
-            m.Box(-2, 4, -1, 1, 6, 1, boot);                     // belt and overalls
-            m.Set(-2, 7, 1, boot); m.Set(1, 7, 1, boot); m.Set(-2, 7, -1, boot); m.Set(1, 7, -1, boot);
+            Body(m, skin, skin, overalls, C("4a3020"), true, null, 2, 2);
+            m.Box(-2, 4, -1, 1, 6, 1, overalls);                     // belt and overalls
+            m.Set(-2, 7, 1, overalls); m.Set(1, 7, 1, overalls); m.Set(-2, 7, -1, overalls); m.Set(1, 7, -1, overalls);
             m.Box(-1, 5, 1, 0, 5, 1, C("e0b040"));               // buckle
             // the long nose
             m.Set(-1, 10, 4, skin); m.Set(-1, 10, 5, skin); m.Set(-1, 10, 6, skin); m.Set(-1, 10, 7, C("b87a50"));
             // the curly black hair
-            m.Box(-4, 11, -3, 3, 14, 2, brown);                 // cap of hair
-            m.Box(-3, 15, -2, 2, 15, 2, brown);
-            m.Box(-4, 7, -3, 3, 10, -2, C("17161b")); // hair hanging past his shoulders
+            m.Box(-4, 11, -3, 3, 14, 2, hair);                 // cap of hair
+            m.Box(-3, 15, -2, 2, 15, 2, hair);
+            m.Box(-4, 7, -3, 3, 10, -2, hair); // hair hanging past his shoulders
             for (int z = 8; z <= 14; z += 2)
-            { m.Set(-5, z, -1, C("17161b")); m.Set(4, z, 0, C("17161b")); m.Set(-1, 15 + (z & 1), -3, C("17161b")); }
-            m.Box(-3, 13, 3, 2, 14, 3, C("17161b"));             // fringe over the forehead
+            { m.Set(-5, z, -1, hair); m.Set(4, z, 0, hair); m.Set(-1, 15 + (z & 1), -3, hair); }
+            m.Box(-3, 13, 3, 2, 14, 3, hair);             // fringe over the forehead
             m.Box(-4, 12, -3, 3, 12, 3, C(""));                // the goggle strap,
             m.Box(-3, 12, 3, -2, 13, 4, orange);                  // each lens a box of its own
             m.Box(1, 12, 3, 2, 13, 4, orange);
@@ -451,11 +451,11 @@ namespace RogueTowerOP
         {
             var m = new VoxelModel();
             Color32 skin = C("e8b48a");
-            Color32 sunHawaii = C("d23a3a");   // red Hawaiian shirt
+            Color32 shirt = C("d23a3a");   // red Hawaiian shirt
             Color32 hair = C("");
             Color32 steel = C("");
             // Hawaiian shirt open down the front, briefs
-            Body(m, skin, sunHawaii, skin, C(""), true, null, 2, 2);
+            Body(m, skin, shirt, skin, C(""), true, null, 2, 2);
             m.Box(-1, 4, 1, 0, 7, 1, skin);                    // chest showing
             m.Set(-2, 6, 1, C("f2d23a")); m.Set(1, 4, 1, C("f2d23a")); m.Set(-2, 4, -1, C("f2d23a")); // the flowers
             m.Box(-2, 3, -1, 1, 3, 0, C(""));                          // the briefs
@@ -559,13 +559,13 @@ namespace RogueTowerOP
         public static VoxelModel Law()
         {
             var m = new VoxelModel();
-            Color32 coat = C("");
+            Color32 skin = C("");
             Color32 gold = C("f2c12e");
-            Color32 hex = C("");
+            Color32 spot = C("");
             // yellow hoodie, dark sleeves, spotted trousers
-            Body(m, coat, gold, C(""), Black, false, Black, 1, 2);
+            Body(m, skin, gold, C(""), Black, false, Black, 1, 2);
             m.Box(-1, 5, 1, 0, 6, 1, Black);                   // the emblem on the chest
-            m.Set(-2, 3, 0, hex); m.Set(1, 2, -1, hex); m.Set(0, 1, 0, hex);
+            m.Set(-2, 3, 0, spot); m.Set(1, 2, -1, spot); m.Set(0, 1, 0, spot);
             Hair(m, Black, 10, true);   // short black hair
             // goatee and sideburns
             m.Set(-2, 9, 3, C("")); m.Set(1, 9, 3, C("")); m.Set(-1, 8, 3, Black); m.Set(0, 8, 3, Black);
@@ -576,13 +576,13 @@ namespace RogueTowerOP
             m.Clear(-4, 16, -3, -4, 16, 4); m.Clear(3, 16, -3, 3, 16, 4);
             m.Box(-4, 13, -3, 3, 13, 4, C(""));
             foreach (var (x, y, z) in new[] { (-3, 15, 4), (1, 14, 4), (2, 16, 2), (-2, 16, -1), (3, 14, 0), (-4, 14, 1), (0, 16, 3) })
-                m.Set(x, y, z, hex);
+                m.Set(x, y, z, spot);
             // the long sword slung over his shoulder
             for (int y = 0; y <= 11; y++)
             {
                 m.Set(3, 3 + y, -1 - y / 3, y < 9 ? C("") : C(""));
             }
-            m.Set(3, 7, 0, coat);
+            m.Set(3, 7, 0, skin);
             m.Muzzle = new Vector3(0, 9, 4);
             return m;
         }
@@ -591,16 +591,16 @@ namespace RogueTowerOP
         {
             var m = new VoxelModel();
             Color32 skin = C("c98d68");
-            Color32 acid = C("a8202a");
-            Color32 acidDk = C("6a1018");
+            Color32 suit = C("a8202a");
+            Color32 suitDk = C("6a1018");
             Color32 black = C("");
-            Color32 fur = C("f2f2ee");
+            Color32 fist = C("f2f2ee");
             Color32 grey = C("");
             Color32 yellow = C("e8c040");
             // red suit, fists held out
-            Body(m, skin, acid, acid, Black, true, null, 2, 2);
+            Body(m, skin, suit, suit, Black, true, null, 2, 2);
             foreach (var (x, y, z) in new[] { (-2, 6, 1), (1, 4, 1), (0, 7, 0), (-2, 2, 0), (1, 1, -1) })
-                m.Set(x, y, z, acidDk);                        // darker flecks on the suit
+                m.Set(x, y, z, suitDk);                        // darker flecks on the suit
             m.Box(-3, 2, -2, 2, 7, -2, black);               // the coat over his shoulders
             m.Box(-4, 7, -2, 3, 7, 1, black);
             Hair(m, Black, 10, false);
@@ -609,8 +609,8 @@ namespace RogueTowerOP
             m.Box(-2, 14, 4, 1, 14, 4, C(""));
             m.Box(-2, 12, 3, 1, 12, 3, Black);
             // the big fists
-            m.Box(-3, 6, 3, -3, 7, 4, fur); m.Box(2, 6, 3, 2, 7, 4, fur);
-            m.Box(-4, 5, 4, -2, 8, 5, fur); m.Box(1, 5, 4, 3, 8, 5, fur);
+            m.Box(-3, 6, 3, -3, 7, 4, fist); m.Box(2, 6, 3, 2, 7, 4, fist);
+            m.Box(-4, 5, 4, -2, 8, 5, fist); m.Box(1, 5, 4, 3, 8, 5, fist);
             m.Set(-3, 8, 5, yellow); m.Set(2, 5, 5, yellow);
             m.Set(-4, 6, 5, grey); m.Set(3, 7, 5, grey);
             m.Set(2, 9, 4, C("")); m.Set(-3, 9, 5, C(""));
@@ -874,46 +874,46 @@ namespace RogueTowerOP
         {
             // a wide, solid Marine in a white coat
             var m = new VoxelModel();
-            Color32 khaki = C("c98c5c");
-            Color32 pale = C("a86c40");
-            Color32 jug = C("eeeeea");
-            Color32 jugGhost = C("d2d2ce");
-            Color32 box = C("");
-            Color32 ammo = C("");
+            Color32 skin = C("c98c5c");
+            Color32 skinDk = C("a86c40");
+            Color32 suit = C("eeeeea");
+            Color32 suitDk = C("d2d2ce");
+            Color32 shirt = C("");
+            Color32 buckle = C("");
             Color32 white = C("fafaf6");
-            Color32 maggot = C("");
+            Color32 lining = C("");
             Color32 gold = C("ecc84a");
             Color32 braid = C("c8a030");
             Color32 red = C("b02838");
             Color32 darkRed = C("");
-            Color32 scar = C("82827e");
+            Color32 grey = C("82827e");
             // legs and boots
-            m.Box(-3, 0, -1, -1, 4, 1, jug); m.Box(0, 0, -1, 2, 4, 1, jug);
-            m.Paint(-1, 1, -1, 0, 4, 1, jugGhost);   // leg joints
+            m.Box(-3, 0, -1, -1, 4, 1, suit); m.Box(0, 0, -1, 2, 4, 1, suit);
+            m.Paint(-1, 1, -1, 0, 4, 1, suitDk);   // leg joints
             m.Box(-3, 0, 2, -1, 0, 2, Black); m.Box(0, 0, 2, 2, 0, 2, Black);
             // wide torso
-            m.Box(-4, 5, -2, 3, 12, 2, jug);
+            m.Box(-4, 5, -2, 3, 12, 2, suit);
             Bevel(m, -4, 5, -2, 3, 12, 2);
-            m.Box(-1, 9, 3, 0, 12, 3, box); m.Box(-2, 11, 3, 1, 12, 3, box);
-            m.Box(-1, 9, 4, 0, 11, 4, ammo);
-            m.Set(-1, 12, 4, ammo); m.Set(0, 12, 4, ammo);             // buckle
-            m.Set(-2, 10, 3, jugGhost); m.Set(1, 10, 3, jugGhost);
-            m.Set(-1, 6, 3, jugGhost); m.Set(-1, 5, 3, jugGhost);
+            m.Box(-1, 9, 3, 0, 12, 3, shirt); m.Box(-2, 11, 3, 1, 12, 3, shirt);
+            m.Box(-1, 9, 4, 0, 11, 4, buckle);
+            m.Set(-1, 12, 4, buckle); m.Set(0, 12, 4, buckle);             // buckle
+            m.Set(-2, 10, 3, suitDk); m.Set(1, 10, 3, suitDk);
+            m.Set(-1, 6, 3, suitDk); m.Set(-1, 5, 3, suitDk);
             // big shoulders and arms
-            m.Box(-6, 7, -1, -5, 11, 1, jug); m.Box(4, 7, -1, 5, 11, 1, jug);
-            m.Box(-5, 7, 2, 4,  8, 3, jug);
-            m.Paint(-5, 7, 3, 4, 7, 3, jugGhost);
-            m.Box(-5, 9, 3, -5, 9, 3, khaki); m.Box(3, 9, 3, 4, 9, 3, khaki);
-            m.Set(4, 8, 4, khaki);
+            m.Box(-6, 7, -1, -5, 11, 1, suit); m.Box(4, 7, -1, 5, 11, 1, suit);
+            m.Box(-5, 7, 2, 4,  8, 3, suit);
+            m.Paint(-5, 7, 3, 4, 7, 3, suitDk);
+            m.Box(-5, 9, 3, -5, 9, 3, skin); m.Box(3, 9, 3, 4, 9, 3, skin);
+            m.Set(4, 8, 4, skin);
             m.Box(-6, 7, 2, -6, 8, 2, C("")); m.Box(5, 7, 2, 5, 8, 2, C(""));
 
             // the white coat over his shoulders
             m.Box(-7, 12, -3, 6, 13, 1, white);
             m.Box(-7, 1, -3, 6, 11, -3, white);
-            m.Box(-6, 2, -2, 5, 11, -2, maggot);   // lining down the back
+            m.Box(-6, 2, -2, 5, 11, -2, lining);   // lining down the back
 
             m.Box(-8, 2, -2, -8, 12, 1, white); m.Box(7, 2, -2, 7, 12, 1, white);
-            m.Box(-7, 2, 1, -7, 11, 1, maggot); m.Box(6, 2, 1, 6, 11, 1, maggot);
+            m.Box(-7, 2, 1, -7, 11, 1, lining); m.Box(6, 2, 1, 6, 11, 1, lining);
             for (int y = 2; y <= 4; y++) { m.Box(-9, y, -2, -9, y, 0, (y & 1) == 0 ? red : Black); m.Box(8, y, -2, 8, y, 0, (y & 1) == 0 ? red : Black); }
             // the coat's sleeves and gold epaulettes
             m.Box(-9, 5, -2, -9, 11, 0, white); m.Box(8, 5, -2, 8, 11, 0, white);
@@ -927,21 +927,21 @@ namespace RogueTowerOP
             m.Box(-7, 11, 2, -5, 12, 2, braid); m.Box(4, 11, 2, 6, 12, 2, braid);
 
             // head
-            m.Box(-1, 13, -1, 0, 13, 1, khaki);
-            m.Box(-3, 14, -2,  2, 20, 3, khaki);
+            m.Box(-1, 13, -1, 0, 13, 1, skin);
+            m.Box(-3, 14, -2,  2, 20, 3, skin);
             Bevel(m, -3, 14, -2, 2, 20, 3);
-            m.Box(-4, 17, 0, -4, 18, 1, khaki); m.Box(3, 17, 0, 3, 18, 1, khaki);
+            m.Box(-4, 17, 0, -4, 18, 1, skin); m.Box(3, 17, 0, 3, 18, 1, skin);
             // hair on top and at the back
             m.Box(-3, 21, -2,  2, 21, 2, darkRed); m.Box(-3, 16, -3, 2, 21, -3, darkRed);
             m.Box(-4, 18, -2, -4, 21, -1, darkRed); m.Box(3, 18, -2, 3, 21, -1, darkRed);
             m.Box(-3, 20, 3, 2, 21, 3, darkRed);
-            m.Set(-3, 22, 0, scar); m.Set(-1, 22, 1, darkRed); m.Set(1, 22, -1, scar);
-            m.Set(2, 22, 1, darkRed); m.Set(0, 22, -2, darkRed); m.Set(-2, 21, 3, scar); m.Set(1, 20, 3, scar);
-            m.Set(-4, 20, 0, scar); m.Set(3, 19, 0, scar);
+            m.Set(-3, 22, 0, grey); m.Set(-1, 22, 1, darkRed); m.Set(1, 22, -1, grey);
+            m.Set(2, 22, 1, darkRed); m.Set(0, 22, -2, darkRed); m.Set(-2, 21, 3, grey); m.Set(1, 20, 3, grey);
+            m.Set(-4, 20, 0, grey); m.Set(3, 19, 0, grey);
             // brows and eyes
             m.Box(-3, 19, 3, -1, 19, 3, Black); m.Box(1, 19, 3, 2, 19, 3, Black);
             m.Set(-2, 18, 3, Black); m.Set(1, 18, 3, Black);
-            m.Set(-3, 18, 3, pale); m.Set(2, 18, 3, pale); m.Set(-3, 20, 3, C(""));
+            m.Set(-3, 18, 3, skinDk); m.Set(2, 18, 3, skinDk); m.Set(-3, 20, 3, C(""));
             m.Set(-2, 17, 3, C(""));
             // grin
             m.Box(-2, 15, 3, 1, 16, 3, White);
@@ -964,39 +964,39 @@ namespace RogueTowerOP
             Color32 teeth  = C("");
             Color32 coat   = C("");
             Color32 coatDk = C("");
-            Color32 skn  = C("d8c27a");
-            Color32 skns = C("b89c58");
+            Color32 trim    = C("d8c27a");
+            Color32 trimDk  = C("b89c58");
             Color32 whi  = C("ecebf2");
             Color32 bwh  = C("");
             Color32 bll  = C("");
-            Color32 dk   = C("3c5844");
-            Color32 ncd  = C("2a4232");
-            Color32 orn  = C("e89a2a");
-            Color32 uw   = C("f0c040");
+            Color32 belly   = C("3c5844");
+            Color32 bellyDk = C("2a4232");
+            Color32 pants   = C("e89a2a");
+            Color32 belt    = C("f0c040");
             Color32 red  = C("");
-            Color32 nes  = C("7a1828");
-            Color32 skull   = C("");
-            Color32 skullDk = C("");
+            Color32 mouth   = C("7a1828");
+            Color32 hair    = C("");
+            Color32 hairDk  = C("");
             Color32 ws   = C("");
             Color32 band = C("");
             Color32 cuff = C("");
             Color32 rd   = C("e8889a");
 
-            m.Box(-5, 0, -2, -2, 3, 1, orn); m.Box(1, 0, -2, 4, 3, 1, orn);
+            m.Box(-5, 0, -2, -2, 3, 1, pants); m.Box(1, 0, -2, 4, 3, 1, pants);
             m.Box(-5, 0, 2, -2, 0, 2, Black); m.Box(1, 0, 2, 4, 0, 2, Black);
-            m.Box(-6, 4, -3, 5, 5, 3, orn);
-            m.Paint(-6, 5, 3, 5, 5, 3, uw);
-            m.Set(-3, 4, 3, uw); m.Set(2, 4, 3, uw);
+            m.Box(-6, 4, -3, 5, 5, 3, pants);
+            m.Paint(-6, 5, 3, 5, 5, 3, belt);
+            m.Set(-3, 4, 3, belt); m.Set(2, 4, 3, belt);
             // the patterned belly
-            m.Box(-6, 6, -3,  5, 12, 3, dk);
-            m.Box(-5, 7, 4, 4, 11, 4, dk);
+            m.Box(-6, 6, -3,  5, 12, 3, belly);
+            m.Box(-5, 7, 4, 4, 11, 4, belly);
             Bevel(m, -6, 6, -3, 5, 12, 3);
             for (int z = 6; z <= 12; z++)
                 for (int x = -5; x <= 4; x++)
                     if (((x + z) & 3) == 0 || ((x - z) & 3) == 0)
                     {
-                        m.Paint(x, z, 4, x, z, 4, ncd);
-                        m.Paint(x, z, 3, x, z, 3, ncd);
+                        m.Paint(x, z, 4, x, z, 4, bellyDk);
+                        m.Paint(x, z, 3, x, z, 3, bellyDk);
                     }
             m.Box(-2, 12, 4,  1, 13, 5, whi); m.Box(-3, 10, 5, 2, 11, 5, whi);
             m.Box(-4,  8, 5, 3,  9, 5, bwh);
@@ -1010,19 +1010,19 @@ namespace RogueTowerOP
             m.Box(-8,  2, -3, -7, 15, 3, coat); m.Box(6, 2, -3, 7, 15, 3, coat);
             m.Box(-7, 3, -3, -7, 14, 2, coatDk); m.Box(6, 3, -3, 6, 14, 2, coatDk);
             m.Box(-8, 2, 4, -6, 14, 4, coat);  m.Box(5, 2, 4, 7, 14, 4, coat);
-            m.Box(-6, 4, 5, -6, 14, 5, skn); m.Box(5, 4, 5, 5, 14, 5, skn);
+            m.Box(-6, 4, 5, -6, 14, 5, trim); m.Box(5, 4, 5, 5, 14, 5, trim);
             // studs down the front edges
-            for (int z = 4; z <= 14; z += 3) { m.Set(-6, z, 5, skns); m.Set(5, z, 5, skns); }
-            m.Box(-8, 15, -3, 7, 16, 3, skn);
-            m.Paint(-8, 16, -3, 7, 16, 3, skns);
-            m.Box(-6, 15, 4, -3, 16, 4, skn); m.Box(2, 15, 4, 5, 16, 4, skn);
+            for (int z = 4; z <= 14; z += 3) { m.Set(-6, z, 5, trimDk); m.Set(5, z, 5, trimDk); }
+            m.Box(-8, 15, -3, 7, 16, 3, trim);
+            m.Paint(-8, 16, -3, 7, 16, 3, trimDk);
+            m.Box(-6, 15, 4, -3, 16, 4, trim); m.Box(2, 15, 4, 5, 16, 4, trim);
 
             // arms
             m.Box(-9, 15, -4,  -9, 17, -2, coat);
             m.Box(8, 15, -4,  8, 17, -2, coat);
             m.Box(-10,  6, -2, -9, 15, 1, coat);  m.Box(8, 6, -2, 9, 15, 1, coat);
             m.Box(-10, 10, -2, -9, 10, 1, band);   m.Box(8, 10, -2, 9, 10, 1, band);
-            m.Set(-10, 10, 2, skn); m.Set(9, 10, 2, skn); m.Set(-9, 10, 2, band); m.Set(8, 10, 2, band);
+            m.Set(-10, 10, 2, trim); m.Set(9, 10, 2, trim); m.Set(-9, 10, 2, band); m.Set(8, 10, 2, band);
             m.Box(-11, 5, -2, -9, 6, 2, cuff);  m.Box(8, 5, -2, 10, 6, 2, cuff);
 
             m.Box(-10, 2, -1, -9, 4, 1, coat); m.Box(8, 2, -1,  9, 4, 1, coat);
@@ -1038,7 +1038,7 @@ namespace RogueTowerOP
             m.Box(-4, 20, 4, 3, 27, 4, bone);
             m.Clear(-4, 20, 4, -4, 20, 4);
             m.Clear(3, 20, 4, 3, 20, 4);
-            m.Box(-3, 22, 4,  2, 25, 4, nes); m.Box(-2, 21, 4, 1, 26, 4, nes);
+            m.Box(-3, 22, 4,  2, 25, 4, mouth); m.Box(-2, 21, 4, 1, 26, 4, mouth);
             m.Box(-1, 22, 3, 0, 25, 3, C(""));
             m.Box(-2, 26, 5, 1, 26, 5, red); m.Box(-2, 21, 5, 1, 21, 5, red);
             m.Set(-3, 26, 4, red); m.Set(2, 26, 4, red); m.Set(-3, 21, 4, red); m.Set(2, 21, 4, red);
@@ -1060,15 +1060,15 @@ namespace RogueTowerOP
             m.Box(5, 25, 0,  5, 27, 1, bone);  m.Set(6, 27, 0, bone); m.Set(6, 28, 0, bone); m.Set(7, 29, 0, teeth);
 
             // the hair on top
-            m.Box(-4, 30, -2, 3, 30, 3, skull);
-            m.Box(-5, 24, -3, 4, 30, -3, skull);
-            m.Box(-4, 29, 4,  3, 30, 4, skull);
+            m.Box(-4, 30, -2, 3, 30, 3, hair);
+            m.Box(-5, 24, -3, 4, 30, -3, hair);
+            m.Box(-4, 29, 4,  3, 30, 4, hair);
             m.Set(-1, 29, 4, bone); m.Set(0, 29, 4, bone); m.Set(-1, 30, 4, bone);
-            m.Box(-2, 31, -2, 1, 32, 2, skull);
-            m.Box(-1, 33, -1,  0, 35, 1, skullDk);
-            m.Box(-1, 36, 0, 0, 37, 2, skull);
-            m.Set(0, 38, 2, skullDk); m.Set(-1, 38, 3, skullDk);
-            m.Paint(-2, 31, -2, -2, 32, 2, skullDk);
+            m.Box(-2, 31, -2, 1, 32, 2, hair);
+            m.Box(-1, 33, -1,  0, 35, 1, hairDk);
+            m.Box(-1, 36, 0, 0, 37, 2, hair);
+            m.Set(0, 38, 2, hairDk); m.Set(-1, 38, 3, hairDk);
+            m.Paint(-2, 31, -2, -2, 32, 2, hairDk);
             Color32 zns = C("f4f2ea");
 
             m.Box(-5, 30, 3, -5, 31, 4, zns); m.Set(-6, 32, 3, zns); m.Set(-6, 33, 4, zns);
@@ -1081,52 +1081,52 @@ namespace RogueTowerOP
         {
             var m = new VoxelModel();
             Color32 skin = C("fae2ce");
-            Color32 jkt = C("c41e30");
-            Color32 jktDk = C("8e1420");
-            Color32 bb = C("f07aa8");
+            Color32 dress = C("c41e30");
+            Color32 dressDk = C("8e1420");
+            Color32 pink = C("f07aa8");
             Color32 nc = C("");
-            Color32 stk = C("5aaa4a");
+            Color32 green = C("5aaa4a");
             Color32 shirt = C("");
-            Color32 tie = C("");
+            Color32 cape = C("");
             Color32 chain = C("c4cce8");
             Color32 gold = C("e8c040");
             Color32 black = C("141218");
-            Color32 pants = C("3a3448");
+            Color32 hairShine = C("3a3448");
 
             // legs and shoes
             m.Box(-2, 0, -1, -1, 3, 0, skin); m.Box(0, 0, -1, 1, 7, 0, skin);
-            m.Box(-2, 0, 1, -1, 0, 1, jktDk); m.Box(0, 0, 1, 1, 0, 1, jktDk);
+            m.Box(-2, 0, 1, -1, 0, 1, dressDk); m.Box(0, 0, 1, 1, 0, 1, dressDk);
             // the long red dress
-            m.Box(-3, 2, -2, -1,  8, 1, jkt); m.Box(0, 4, -2, 2, 8, -1, jkt); m.Box(2, 2, -2, 2,  8, 1, jkt);
-            m.Box(-3, 2,  2, -1,  8, 2, jkt);
+            m.Box(-3, 2, -2, -1,  8, 1, dress); m.Box(0, 4, -2, 2, 8, -1, dress); m.Box(2, 2, -2, 2,  8, 1, dress);
+            m.Box(-3, 2,  2, -1,  8, 2, dress);
             m.Box(1, 3, 1,  1,  8, 1, shirt);
             // pattern on the dress
-            m.Set(-2, 3, 2, stk);
-            m.Set(-3, 4, 2, stk);
+            m.Set(-2, 3, 2, green);
+            m.Set(-3, 4, 2, green);
             m.Set(-2, 6, 2, nc);
-            m.Set(-1, 5, 2, stk);
-            m.Set(-3, 7, 2, stk);
-            m.Set(2, 5, 1, stk);
+            m.Set(-1, 5, 2, green);
+            m.Set(-3, 7, 2, green);
+            m.Set(2, 5, 1, green);
             m.Set(2, 3, 0, nc);
             // the bodice
             m.Box(-3, 8, -2, 2, 8, 2, nc);
-            m.Box(-2, 9, -1, 1, 12, 1, jkt);
-            m.Box(-2, 9, 2, 1, 9, 2, bb); m.Set(-1, 9, 3, gold); m.Set(0, 9, 3, gold);
-            m.Box(-2, 10, 2, 1, 12, 2, jkt); m.Box(-1, 10, 2, 0, 12, 2, skin);
-            m.Set(-2, 11, 2, bb); m.Set(1, 11, 2, bb); m.Set(-2, 12, 2, bb); m.Set(1, 12, 2, bb);
-            m.Set(-1, 10, 2, bb); m.Set(0, 10, 2, bb);
+            m.Box(-2, 9, -1, 1, 12, 1, dress);
+            m.Box(-2, 9, 2, 1, 9, 2, pink); m.Set(-1, 9, 3, gold); m.Set(0, 9, 3, gold);
+            m.Box(-2, 10, 2, 1, 12, 2, dress); m.Box(-1, 10, 2, 0, 12, 2, skin);
+            m.Set(-2, 11, 2, pink); m.Set(1, 11, 2, pink); m.Set(-2, 12, 2, pink); m.Set(1, 12, 2, pink);
+            m.Set(-1, 10, 2, pink); m.Set(0, 10, 2, pink);
             // the cape behind her
-            m.Box(-4, 2, -3, 3, 13, -3, tie);
+            m.Box(-4, 2, -3, 3, 13, -3, cape);
             m.Box(-4, 4, -2, -4, 12, -2, chain);
             m.Box(3, 4, -2, 3, 12, -2, chain);
             m.Box(-4, 13, -2, -3,  13, 1, gold); m.Box(2, 13, -2, 3, 13, 1, gold);
             m.Set(-4, 12, 1, gold); m.Set(3, 12, 1, gold);
             // arms
-            m.Box(2, 10, 0, 2, 12, 1, jkt);
-            m.Box(3, 9, 1,  3, 10, 2, jkt);
+            m.Box(2, 10, 0, 2, 12, 1, dress);
+            m.Box(3, 9, 1,  3, 10, 2, dress);
             m.Set(2, 9, 2, skin);
-            m.Box(-3, 10, 0, -3, 12, 1, jkt); m.Box(-3, 11, 2, -3, 11, 3, bb);
-            m.Set(-3, 12, 3, jkt); m.Set(-3, 11, 4, skin); m.Set(-3, 12, 4, skin);
+            m.Box(-3, 10, 0, -3, 12, 1, dress); m.Box(-3, 11, 2, -3, 11, 3, pink);
+            m.Set(-3, 12, 3, dress); m.Set(-3, 11, 4, skin); m.Set(-3, 12, 4, skin);
             // neck
             m.Box(-1, 13, 0, 0, 13, 1, skin);
             // head
@@ -1146,9 +1146,9 @@ namespace RogueTowerOP
             m.Box(-3, 4, -3,  2, 20, -3, black);
             m.Box(-4, 12, -3, -4, 19, -3, black); m.Box(3, 12, -3, 3, 19, -3, black);
             m.Set(-2, 3, -3, black); m.Set(1, 3, -3, black);
-            m.Paint(-3, 17, -3, 2, 17, -3, pants); // highlights in the hair
-            m.Set(-4, 17, -1, pants); m.Set(3, 17, -1, pants);
-            m.Set(-1, 11, -3, pants); m.Set(1, 7, -3, pants);
+            m.Paint(-3, 17, -3, 2, 17, -3, hairShine); // highlights in the hair
+            m.Set(-4, 17, -1, hairShine); m.Set(3, 17, -1, hairShine);
+            m.Set(-1, 11, -3, hairShine); m.Set(1, 7, -3, hairShine);
             m.Box(-5, 14, 1, -5, 16, 1, gold); m.Box(4, 14, 1, 4, 16, 1, gold);   // earrings
             m.Muzzle = new Vector3(-3f, 11.5f, 5);
             return m;
@@ -1157,15 +1157,15 @@ namespace RogueTowerOP
         {
             var m = new VoxelModel();
             Color32 skin = C("");
-            Color32 cat = C("f6f4ee");
-            Color32 catStripe = C("dcd8ce");
+            Color32 cloth = C("f6f4ee");
+            Color32 clothStripe = C("dcd8ce");
             Color32 orange = C("");
             Color32 limeBoots = C("");
             Color32 tangerine = C("f0862e");
             Color32 tangerineDk = C("d0661a");
-            Color32 dial = C("faa850");
-            Color32 disc = C("e2b23e");
-            Color32 discDk = C("b88a22");
+            Color32 hairLight = C("faa850");
+            Color32 staff = C("e2b23e");
+            Color32 staffDk = C("b88a22");
 
             // legs and sandals
             m.Box(-2, 0, -1, -1, 4, 0, skin);
@@ -1173,24 +1173,24 @@ namespace RogueTowerOP
             m.Box(-2, 0, 1, -1, 0, 1, C("c8844a")); m.Box(0, 0, 1, 1, 0, 1, C("c8844a"));
 
             // skirt, then the top above it
-            m.Box(-3, 5, -2,  2, 6, 2, cat);
-            m.Paint(-3, 5, 2, 2, 5, 2, catStripe);
-            m.Box(-2, 7, -1,  1, 10, 1, cat);
-            m.Box(-2,  9, 2, 1, 10, 2, cat);
-            m.Set(-1, 8, 2, catStripe);                   // chest stripe
+            m.Box(-3, 5, -2,  2, 6, 2, cloth);
+            m.Paint(-3, 5, 2, 2, 5, 2, clothStripe);
+            m.Box(-2, 7, -1,  1, 10, 1, cloth);
+            m.Box(-2,  9, 2, 1, 10, 2, cloth);
+            m.Set(-1, 8, 2, clothStripe);                   // chest stripe
             m.Box(-3, 7, -2,  2, 7, 2, orange);           // belt
             m.Box(-1, 7, 3, 0, 7, 3, limeBoots);
             m.Set(-3, 6, 2, orange);
             m.Box(-1, 10, 2, 0, 10, 2, skin);
             // arms
-            m.Box(-3, 8, -1, -3, 10, 0, cat);
-            m.Box(-4, 7, -1, -4, 8, 0, cat);
+            m.Box(-3, 8, -1, -3, 10, 0, cloth);
+            m.Box(-4, 7, -1, -4, 8, 0, cloth);
             m.Set(-3, 6, 0, skin);   // wrist against the hip
-            m.Box(2, 8, -1,  2, 10, 0, cat);
-            m.Box(2, 8, 1, 2, 8, 2, cat);
+            m.Box(2, 8, -1,  2, 10, 0, cloth);
+            m.Box(2, 8, 1, 2, 8, 2, cloth);
             m.Set(2, 8, 3, skin);                          // wrist
             // the staff held upright in her hand
-            for (int y = 0; y <= 18; y++) m.Set(3, y, 4, y % 5 == 0 ? discDk : disc);
+            for (int y = 0; y <= 18; y++) m.Set(3, y, 4, y % 5 == 0 ? staffDk : staff);
             m.Set(3, 19, 4, limeBoots);
             m.Set(2, 8, 4, skin);
 
@@ -1203,12 +1203,12 @@ namespace RogueTowerOP
             m.Set(-3, 14, 3, Black); m.Set(2, 14, 3, Black);
             m.Box(-1, 12, 3,  0, 12, 3, C("e07070"));
             m.Box(-3, 17, -2, 2, 17, 2, tangerine);        // hair on top
-            m.Box(-2, 18, -1,  1, 18, 1, dial);
+            m.Box(-2, 18, -1,  1, 18, 1, hairLight);
             // hair at the sides
             m.Box(-4, 12, -2, -4, 16, 2, tangerine);
             m.Box(3, 12, -2,  3, 16, 2, tangerine);
             m.Box(-3, 16, 3, 2, 16, 3, tangerine);          // fringe over the forehead
-            m.Box(-3, 16, 4, 1, 16, 4, dial);
+            m.Box(-3, 16, 4, 1, 16, 4, hairLight);
             m.Box(-3, 15, 4, -2, 15, 4, tangerine);
             m.Set(-3, 14, 4, tangerineDk);   // one tip nearly all the way down
             m.Set(2, 15, 4, tangerine);
@@ -1217,8 +1217,8 @@ namespace RogueTowerOP
             m.Box(3, 6, 0,  4, 12, 2, tangerine);
             m.Paint(4, 6, 0, 4, 12, 2, tangerineDk);         // front strands a shade darker
             m.Box(4, 13, 0, 4, 15, 1, tangerine);
-            m.Set(3, 5, 1, dial);
-            m.Set(4, 9, 2, dial);
+            m.Set(3, 5, 1, hairLight);
+            m.Set(4, 9, 2, hairLight);
             m.Box(-4, 9, 1, -4, 12, 2, tangerine);          // strands round the front of her arm
 
             // long hair down her back, curving out and back
@@ -1234,12 +1234,12 @@ namespace RogueTowerOP
             }
 
             // the small cloud at the top of the staff
-            Color32 clipPink = C("");
-            Color32 clipDarkPink = C("");
-            m.Box(5, 17, -1, 8, 18, 1, clipPink);
-            m.Box(6, 19, -1, 7, 19, 1, clipDarkPink);
-            m.Box(4, 17, 0, 4, 17, 0, clipDarkPink);
-            m.Box(9, 17, 0, 9, 18, 0, clipDarkPink);
+            Color32 cloud = C("");
+            Color32 cloudDk = C("");
+            m.Box(5, 17, -1, 8, 18, 1, cloud);
+            m.Box(6, 19, -1, 7, 19, 1, cloudDk);
+            m.Box(4, 17, 0, 4, 17, 0, cloudDk);
+            m.Box(9, 17, 0, 9, 18, 0, cloudDk);
             Bevel(m, 5, 17, -1, 8, 18, 1);
             m.Set(6, 18, 2, White); m.Set(7, 18, 2, White);
             m.Set(6, 17, 2, Black); m.Set(7, 17, 2, Black);
@@ -1306,52 +1306,52 @@ namespace RogueTowerOP
         {
             // a broad figure in a kimono with a sash and hair tied back
             var m = new VoxelModel();
-            Color32 ncd = C("");
-            Color32 nc2 = C("");
-            Color32 bl = C("e8902a");
-            Color32 blDk = C("c8741a");
-            Color32 sn = C("23304a");
-            Color32 sy = C("141216");
-            Color32 yl = C("");
+            Color32 skin = C("");
+            Color32 skinDk = C("");
+            Color32 kimono = C("e8902a");
+            Color32 kimonoDk = C("c8741a");
+            Color32 navy = C("23304a");
+            Color32 hair = C("141216");
+            Color32 mouth = C("");
 
-            m.Box(-4, 0, -2, -1, 2, 1, sn);  m.Box(0, 0, -2, 3,  2, 1, sn);
+            m.Box(-4, 0, -2, -1, 2, 1, navy);  m.Box(0, 0, -2, 3,  2, 1, navy);
             m.Box(-4, 0, 1, -1, 0, 2, C(""));
             m.Box(0, 0, 1, 3,  0, 2, C(""));
             // kimono with the sash and the open front
-            m.Box(-5, 3, -3, 4, 10, 2, bl);
+            m.Box(-5, 3, -3, 4, 10, 2, kimono);
             Bevel(m, -5, 3, -3, 4, 10, 2);
-            m.Box(-5, 4, -3,  4,  5,  2, sn);
-            m.Box(-2, 6, 2, 1, 10, 2, ncd);
-            m.Set(-2, 6, 2, blDk); m.Set(1, 6, 2, blDk); m.Set(-2, 7, 2, blDk); m.Set(1, 7, 2, blDk);
+            m.Box(-5, 4, -3,  4,  5,  2, navy);
+            m.Box(-2, 6, 2, 1, 10, 2, skin);
+            m.Set(-2, 6, 2, kimonoDk); m.Set(1, 6, 2, kimonoDk); m.Set(-2, 7, 2, kimonoDk); m.Set(1, 7, 2, kimonoDk);
             Color32 rd = C("c8282d");
             m.Box(-1, 8, 3, 0, 9, 3, rd);
             m.Set(-2, 9, 3, rd); m.Set(1, 8, 3, rd);
             m.Set(-1, 10, 3, rd); m.Set(0, 7, 3, rd);
             // head
-            m.Box(-4, 11, -2, 3, 16, 3, ncd);
+            m.Box(-4, 11, -2, 3, 16, 3, skin);
             Bevel(m, -4, 11, -2, 3, 16, 3);
-            m.Box(-4, 11, -2, 3, 11, 3, nc2);
-            m.Box(-3, 12, 4,  2, 12, 4, yl);
-            m.Box(-3, 13, 4,  2, 13, 4, Darker(yl, 0.8f));
+            m.Box(-4, 11, -2, 3, 11, 3, skinDk);
+            m.Box(-3, 12, 4,  2, 12, 4, mouth);
+            m.Box(-3, 13, 4,  2, 13, 4, Darker(mouth, 0.8f));
             m.Set(-3, 14, 4, White); m.Set(2, 14, 4, White);
             m.Set(-3, 13, 4, White); m.Set(2, 13, 4, White);
             m.Set(-2, 15, 3, Eye); m.Set(1, 15, 3, Eye);
-            m.Box(-3, 16, 3, -2, 16, 3, sy); m.Box(1, 16, 3, 2, 16, 3, sy);
+            m.Box(-3, 16, 3, -2, 16, 3, hair); m.Box(1, 16, 3, 2, 16, 3, hair);
             m.Set(-4, 13, 2, C("")); m.Set(3, 14, 2, C("")); m.Set(-4, 15, 1, C(""));
             // hair, tied back in a tail
-            m.Box(-4, 17, -2, 3, 17, 2, sy);
-            m.Box(-4, 13, -3, 3, 17, -3, sy);
-            m.Box(-5, 12, -1, -5, 16, 1, sy); m.Box(4, 12, -1, 4, 16, 1, sy);
-            m.Box(-1, 14, -4, 0, 17, -5, sy);
-            m.Box(-1, 10, -5, 0, 13, -5, sy);
+            m.Box(-4, 17, -2, 3, 17, 2, hair);
+            m.Box(-4, 13, -3, 3, 17, -3, hair);
+            m.Box(-5, 12, -1, -5, 16, 1, hair); m.Box(4, 12, -1, 4, 16, 1, hair);
+            m.Box(-1, 14, -4, 0, 17, -5, hair);
+            m.Box(-1, 10, -5, 0, 13, -5, hair);
             m.Set(-1, 15, -4, C(""));
             // the right arm held forward
-            m.Box(5, 7, -1, 6, 9, 2, bl);
-            m.Box(5, 7, 3, 6, 9, 5, ncd);
-            m.Box(5, 9, 5, 6, 9, 5, nc2);
+            m.Box(5, 7, -1, 6, 9, 2, kimono);
+            m.Box(5, 7, 3, 6, 9, 5, skin);
+            m.Box(5, 9, 5, 6, 9, 5, skinDk);
             // the left arm at his side
-            m.Box(-7, 6, -2, -6, 9, 0, bl);
-            m.Box(-7, 5, -2, -6, 5, 0, ncd);
+            m.Box(-7, 6, -2, -6, 9, 0, kimono);
+            m.Box(-7, 5, -2, -6, 5, 0, skin);
             m.Muzzle = new Vector3(5.5f, 8, 6);
             return m;
         }
